@@ -58,15 +58,15 @@ namespace NXViewDetails.Native {
                 if (analysisErrorCode != ErrorCode.Success) {
                     // The call without a buffer gives the size to allocate, and the second call
                     // fills an array of that size.
-                    ulong bufferSize = (ulong)NativeMethods.GetAnalysisErrorMessage(hRes, null, UIntPtr.Zero);
+                    ulong bufferSize = NativeMethods.GetAnalysisErrorMessage(hRes, null, UIntPtr.Zero);
                     byte[] bytes = new byte[bufferSize];
-                    ulong bytesCopied = (ulong)NativeMethods.GetAnalysisErrorMessage(hRes, bytes, (UIntPtr)bufferSize);
+                    NativeMethods.GetAnalysisErrorMessage(hRes, bytes, (UIntPtr)bufferSize);
                     string error = Encoding.UTF8.GetString(bytes);
                     throw new NXFileAnalyzerError(analysisErrorCode, error);
                 }
-                ulong size = (ulong)NativeMethods.GetAnalysisJson(hRes, null, UIntPtr.Zero);
+                ulong size = NativeMethods.GetAnalysisJson(hRes, null, UIntPtr.Zero);
                 byte[] resultBytes = new byte[size];
-                ulong copied = (ulong)NativeMethods.GetAnalysisJson(hRes, resultBytes, (UIntPtr)size);
+                NativeMethods.GetAnalysisJson(hRes, resultBytes, (UIntPtr)size);
                 return Encoding.UTF8.GetString(resultBytes);
             } finally {
                 NativeMethods.FreeAnalysisResult(hRes);
