@@ -35,7 +35,7 @@ namespace NXViewDetails
             }
         );
 
-        public MainWindow(string filename, string json, string helpUri)
+        public MainWindow(string filePath, string json, string helpUri)
         {
             InitializeComponent();
 
@@ -43,13 +43,13 @@ namespace NXViewDetails
             // binding.
             CommandBindings.Add(new CommandBinding(CopyCommand, OnCopyExecuted));
 
-            LoadData(filename, json, helpUri);
+            LoadData(filePath, json, helpUri);
         }
 
-        private void LoadData(string filename, string jsonString, string helpUri)
+        private void LoadData(string filePath, string jsonString, string helpUri)
         {
-            string fileName = Path.GetFileName(filename);
-            string folderPath = Path.GetDirectoryName(filename);
+            string fileName = Path.GetFileName(filePath);
+            string folderPath = Path.GetDirectoryName(filePath);
 
             List<ListItem> items = new List<ListItem>();
 
@@ -240,15 +240,15 @@ namespace NXViewDetails
         {
             StringBuilder sb = new StringBuilder();
 
-            dynamic item = listView.DataContext;
+            dynamic dataContext = listView.DataContext;
 
-            string fileName = item.FileName;
-            string folderPath = item.FolderPath;
+            string fileName = dataContext.FileName;
+            string folderPath = dataContext.FolderPath;
 
             sb.AppendLine($"{Path.Combine(folderPath, fileName)}<br>");
             sb.AppendLine("<table>");
 
-            foreach (ListItem listItem in (IList<ListItem>)item.Items)
+            foreach (ListItem listItem in (IList<ListItem>)dataContext.Items)
             {
                 sb.Append("<tr>");
 
@@ -277,14 +277,14 @@ namespace NXViewDetails
         {
             StringBuilder sb = new StringBuilder();
 
-            dynamic item = listView.DataContext;
+            dynamic dataContext = listView.DataContext;
 
-            string fileName = item.FileName;
-            string folderPath = item.FolderPath;
+            string fileName = dataContext.FileName;
+            string folderPath = dataContext.FolderPath;
 
             sb.AppendLine(Path.Combine(folderPath, fileName));
 
-            foreach (ListItem listItem in (IList<ListItem>)item.Items)
+            foreach (ListItem listItem in (IList<ListItem>)dataContext.Items)
             {
                 sb.AppendLine($"{listItem.NameFormatted}\t{listItem.Value}");
             }
@@ -324,7 +324,7 @@ namespace NXViewDetails
             {
                 // ContainerFromItem yields null for items that have no generated container, and
                 // those items are skipped.
-                if ((listView.ItemContainerGenerator.ContainerFromItem(item) is ListViewItem container))
+                if (listView.ItemContainerGenerator.ContainerFromItem(item) is ListViewItem container)
                 {
                     container.IsHitTestVisible = false;
                 }
